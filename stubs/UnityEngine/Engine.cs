@@ -103,7 +103,7 @@ namespace UnityEngine
         /// <summary>Prints an exception from a script as Unity's console does; the game goes on.</summary>
         public static void LogException(Exception e)
         {
-            string at = e.StackTrace?.Split('\n')[0].Trim();
+            string at = e.StackTrace?.Split('\n').Select(line => line.Trim()).FirstOrDefault(line => !line.StartsWith("at System."));
             Console.WriteLine(e.GetType().Name + ": " + e.Message + (at == null ? "" : "\n  " + at));
         }
 
@@ -218,10 +218,12 @@ namespace UnityEngine
             if (obj == null) return;
             if (obj is GameObject go)
             {
-                foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-                foreach (Component component in go.components.ToArray()) DestroyNow(component);
-                go.transform.Siblings.Remove(go.transform);
                 go.destroyed = true;
+                foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
+                foreach (Component component in go.components.ToArray())
+                    if (!(component is Transform)) DestroyNow(component);
+                go.transform.destroyed = true;
+                go.transform.Siblings.Remove(go.transform);
             }
             else if (obj is Transform transform) DestroyNow(transform.gameObject);
             else if (obj is Component component)

@@ -89,6 +89,14 @@ namespace UnityEngine
             return default;
         }
 
+        public T[] GetComponents<T>()
+        {
+            List<T> found = new List<T>();
+            foreach (Component component in components)
+                if (component is T item && !component.destroyed) found.Add(item);
+            return found.ToArray();
+        }
+
         public static GameObject Find(string name) => Engine.Find(name);
     }
 
