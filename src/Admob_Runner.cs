@@ -124,6 +124,10 @@ public class Admob_Runner : MonoBehaviour
 
 	void CloseInterstitial()
 	{
-		FindObjectOfType<LevelComplite_Manager>().CloseIntertitial();
+		LevelComplite_Manager levelComplite = FindObjectOfType<LevelComplite_Manager>();
+		if (levelComplite != null)
+		{
+			levelComplite.CloseIntertitial();
+		}
 	}
 }

@@ -157,9 +157,9 @@ public class Challenge2 : MonoBehaviour
 							SoundTrack.Play();
 							return;
 						}
-						ErrorSound.Play();
-						Object.Destroy(DragObject.gameObject);
 					}
+					ErrorSound.Play();
+					Object.Destroy(DragObject.gameObject);
 				}
 				else
 				{

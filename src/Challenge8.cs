@@ -179,9 +179,9 @@ public class Challenge8 : MonoBehaviour
             }
         }
 
-        // The first game always gives an uncollected toy. The draw repeats until an unowned index
-        // is found.
-        if (GlobalData.IsFirstGame == 1)
+        // The first game gives an uncollected toy while one remains. The draw repeats until an
+        // unowned index is found.
+        if (GlobalData.IsFirstGame == 1 && closeToy > 0)
         {
             Toy.SetActive(true);
             int spriteToy = Random.Range(0, ToySprite.Length);
