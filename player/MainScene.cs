@@ -47,7 +47,7 @@ public static class MainScene
         scroll.AllMainScrollObj = Enumerable.Range(0, 10).Select(i => Anim(Button(Img("shop " + i, content, -1100 + 250 * i, 150, new Sprite("shop " + i))).gameObject)).ToArray();
         scroll.LightEffects = Enumerable.Range(0, 9).Select(i => Img("light " + i, content, -1100 + 250 * i, 320, new Sprite("light"), false)).ToArray();
         scroll.AllSignComplite = Enumerable.Range(0, 9).Select(i => Img("sign " + i, content, -1100 + 250 * i, 380, new Sprite("sign"), false).gameObject).ToArray();
-        scroll.TruckImage = Img("Truck", content, -1500, -60, new Sprite("truck empty"));
+        scroll.TruckImage = Img("scroll truck", content, -1500, -60, new Sprite("truck empty"));
         scroll.TruckSprite = Sprites("truck", 3);
         scroll.Doors = new[] { Anim(Img("Door 0", content, -1250, 0, new Sprite("door")).gameObject), Anim(Img("Door 1", content, 1250, 0, new Sprite("door")).gameObject) };
         GameObject puddle = Img("scroll puddle", content, 900, -150, new Sprite("puddle")).gameObject;
@@ -170,7 +170,7 @@ public static class MainScene
         c.Blade = blade.transform;
         c.HeadChar = Img("Face", t, -6, 3, new Sprite("face 0"));
         c.SpriteHeadChar = Sprites("face", 2);
-        c.starParticle = Obj("Stars", t, 5, -1).AddComponent<ParticleSystem>();
+        c.starParticle = Obj("star burst", t, 5, -1).AddComponent<ParticleSystem>();
         c.starParticle.gameObject.AddComponent<AudioSource>();
         c.TutorialObj = Hand(t, false).gameObject;
         c.Sounds = new[] { Sound("scoop sound", t), Sound("take sound", t), Sound("drop sound", t) };
