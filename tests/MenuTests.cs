@@ -44,13 +44,13 @@ public class MenuTests : GameTest
         {
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
             Start();
-            // Real time for the download to arrive.
-            for (int i = 0; i < 90; i++)
+            // Real time for the download to arrive; LoadingManager prints what it read.
+            for (int i = 0; i < 200 && !Output.Contains(opens ? "True" : "False"); i++)
             {
                 Engine.Step(Commands.Frame);
                 Thread.Sleep(20);
             }
-            Wait(4);
+            Wait(5);
         }
         Assert.Equal(opens, Find("MainMenu") != null);
     }
