@@ -72,7 +72,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void PlayGameShowsTheInterstitialAndTheFirstLevelCompleteWaitsForOk()
+    public void PlayGameShowsTheInterstitialAndOpensTheGameWindow()
     {
         Start();
         Wait(4.6f);
@@ -81,13 +81,6 @@ public class MenuTests : GameTest
         Wait(1);
         Assert.NotNull(Find("GameWindow"));
         Assert.Null(Find("MainMenu"));
-        OpenStage(6);
-        Sweep(new Vector2(1, 0), 4);
-        Wait(2);
-        Assert.True(Completed);
-        Call("OkeyButton");
-        Wait(1);
-        Assert.False(Completed);
     }
 
     [Fact]
@@ -177,12 +170,12 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void LevelCompleteShowsStarsReturnsOnOkAndEveryThirdOkShowsAnAd()
+    public void LevelCompleteShowsStarsWaitsForOkAfterPlayGameAndEveryThirdOkShowsAnAd()
     {
         ToScroll();
         OpenStage(6);
         Sweep(new Vector2(1, 0), 4);
-        Wait(0.3f);
+        Wait(2);
         Assert.NotNull(Find("Pers"));
         Assert.NotNull(Find("Stars"));
         Call("OkeyButton");

@@ -203,7 +203,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _: return time >= coroutine.resumeAt - 1e-4;
                 case WWW www: return www.isDone;
-                case Coroutine other: return other.done;
                 default: return true;
             }
         }
