@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// Builds the scene "Main" that the scripts' fields describe (shared/SCENE.md): the windows, the
+/// Builds the scene "Main" that the scripts' fields describe: the windows, the
 /// scroll, the ten stages and the level-complete window. Art is blank, named placeholders. World
 /// units: the screen is about 18 wide and 10 high around the camera at the origin.
 /// </summary>
