@@ -27,6 +27,7 @@ public static class Commands
             case "move": Engine.SetPointer(Point(rest)); break;
             case "up": Engine.SetButton(false); break;
             case "key":
+                if (rest.Length != 1 || !char.IsAsciiLetter(rest[0])) throw new FormatException("the key must be one letter, not '" + rest + "'.");
                 KeyCode key = Enum.Parse<KeyCode>(rest, true);
                 Engine.SetKey(key, true);
                 Engine.Step(Frame);
@@ -59,6 +60,7 @@ public static class Commands
     static Vector2 Point(string text)
     {
         string[] xy = text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (xy.Length < 2) throw new FormatException("X and Y are needed, not '" + text + "'.");
         return new Vector2(Number(xy[0]), Number(xy[1]));
     }
 

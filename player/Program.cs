@@ -14,7 +14,9 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            Commands.Run(line);
+            // A mistyped line prints what was wrong with it, and the player goes on with the next.
+            try { Commands.Run(line); }
+            catch (Exception e) when (e is FormatException || e is OverflowException) { Console.WriteLine(line.Trim() + ": " + e.Message); }
             Console.Out.Flush();
         }
     }
