@@ -112,9 +112,10 @@ public class Challenge2 : MonoBehaviour
 			else if (Input.GetMouseButtonUp(0))
 			{
 				// A drop within 1 world unit of the truck fills the first inactive
-				// productFromTrack slot; anything farther is rejected and the dragged copy
+				// productFromTrack slot once the broken products of a wrong pair are back on their
+				// shelves, which frees their slots; anything else is rejected and the dragged copy
 				// destroyed.
-				if (Vector2.Distance(DragObject.transform.position, targetObj.position) < 1f)
+				if (Vector2.Distance(DragObject.transform.position, targetObj.position) < 1f && DropObjectAll[0] == null && DropObjectAll[1] == null)
 				{
 					for (int i = 0; i < productFromTrack.Length; i++)
 					{

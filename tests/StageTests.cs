@@ -51,7 +51,7 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void Challenge2AWrongPairBreaksAndAfterTheSecondTheTipShowsAMissingProduct()
+    public void Challenge2AWrongPairBreaksADropBeforeItIsBackIsRefusedAndAfterTheSecondTheTipShowsAMissingProduct()
     {
         FreePlay();
         ToScroll();
@@ -64,9 +64,11 @@ public class StageTests : GameTest
         LoadGrocery(wrong[1]);
         Assert.Null(Find("slot 0"));
         Assert.NotNull(Find("dragObj 0"));
+        LoadGrocery(pair[0]);
         Wait(2);
         Assert.Null(Find("dragObj 0"));
         Assert.NotNull(Find("grocery " + wrong[0]));
+        Assert.NotNull(Find("grocery " + pair[0]));
         Assert.Null(Find("Tip"));
         LoadGrocery(wrong[0]);
         LoadGrocery(wrong[1]);
