@@ -76,6 +76,10 @@ public class Admob_Runner : MonoBehaviour
 	private void LoadRewardedVideoAd()
 	{
 		videoView = RewardBasedVideoAd.Instance;
+		// The instance is shared and this runs again on every close, so the handlers come off
+		// before they go on and each stays subscribed once.
+		videoView.OnAdRewarded -= VideoHandelReward;
+		videoView.OnAdClosed -= VideoAdClosed;
 		videoView.OnAdRewarded += VideoHandelReward;
 		videoView.OnAdClosed += VideoAdClosed;
 		AdRequest request = new AdRequest.Builder().Build();
@@ -91,7 +95,7 @@ public class Admob_Runner : MonoBehaviour
 	public void VideoAdClosed(object sender, EventArgs args)
 	{
 		// Each time the rewarded video closes, another is loaded so the next ShowRewardedVideo has
-		// one ready. This also subscribes the handlers again on the shared instance.
+		// one ready.
 		LoadRewardedVideoAd();
 		print("-------------------VIDEO CLOSED----------------------");
 	}

@@ -166,7 +166,7 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void Challenge8TwelveTapsOpenTheEggAndAdsOrKeyLBringTheNextOne()
+    public void Challenge8TwelveTapsOpenTheEggAndEachAdOrKeyLBringsTheNextOne()
     {
         ToScroll();
         OpenStage(7);
@@ -176,6 +176,11 @@ public class StageTests : GameTest
         Wait(1.5f);
         Assert.Contains("rewarded video shown", Output);
         Assert.Null(Find("EggPanel"));
+        int closed = Closed();
+        OpenEgg();
+        Call("Buttons", "ADS");
+        Wait(1.5f);
+        Assert.Equal(2 * closed, Closed());
         OpenEgg();
         Assert.NotNull(Find("EggPanel"));
         Commands.Run("key L");
@@ -185,6 +190,8 @@ public class StageTests : GameTest
         Wait(1);
         Assert.NotNull(Find("sign 7"));
     }
+
+    int Closed() => Output.Split("VIDEO CLOSED").Length - 1;
 
     [Fact]
     public async Task Challenge8WithAllNineToysSavedTheFirstEggHoldsAFillerSurprise()
