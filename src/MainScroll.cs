@@ -183,7 +183,7 @@ public class MainScroll : MonoBehaviour
                 AllSignComplite[3].SetActive(true);
                 yield return new WaitForSeconds(1f);
                 IsMovePlayer = true;
-                yield return new WaitForSeconds(5f);
+                yield return new WaitForSeconds(5.4f);
                 IsMovePlayer = false;
                 IsMoveStep = 3;
                 StartCoroutine(LightEffectManager(4, false));
@@ -194,7 +194,7 @@ public class MainScroll : MonoBehaviour
                 AllSignComplite[6].SetActive(true);
                 yield return new WaitForSeconds(1f);
                 IsMovePlayer = true;
-                yield return new WaitForSeconds(5f);
+                yield return new WaitForSeconds(6f);
                 IsMovePlayer = false;
                 IsMoveStep = 4;
                 StartCoroutine(LightEffectManager(7, false));

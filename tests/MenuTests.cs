@@ -84,7 +84,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void TheGuidedFirstRunLeadsThroughEveryStageIntoFreePlay()
+    public void TheGuidedFirstRunWalksToEachWaypointAndLeadsThroughEveryStageIntoFreePlay()
     {
         ToScroll();
         Wait(9);
@@ -107,6 +107,7 @@ public class MenuTests : GameTest
         Assert.Equal("truck 0", SpriteOf("scroll truck"));
         Assert.NotNull(Find("sign 3"));
         Wait(6);
+        Assert.InRange(At("Player").x, -0.18f, -0.16f);
         OpenStage(4);
         Finish5();
         Done();
@@ -118,6 +119,7 @@ public class MenuTests : GameTest
         Done();
         Assert.Null(Find("scroll puddle"));
         Wait(6);
+        Assert.InRange(At("Player").x, 5.76f, 5.78f);
         OpenStage(7);
         OpenEgg();
         Call("Buttons", "Exit");
