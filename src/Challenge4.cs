@@ -64,7 +64,12 @@ public class Challenge4 : MonoBehaviour
 		{
 			return;
 		}
-		Sounds[0].Play();
+		// Started only when it is not already playing, so holding the pointer does not restart
+		// the clip every frame.
+		if (!Sounds[0].isPlaying)
+		{
+			Sounds[0].Play();
+		}
 		Vector3 position = new Vector3(mainCam.ScreenToWorldPoint(Input.mousePosition).x, mainCam.ScreenToWorldPoint(Input.mousePosition).y, 0f);
 		if (!IsLevelComplite)
 		{
