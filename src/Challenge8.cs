@@ -292,6 +292,8 @@ public class Challenge8 : MonoBehaviour
         BackWall_Image.sprite = BackWall_Sprite[0];
         CountTaps = 0;
         Toy.SetActive(false);
+        // OpenToyPacker switches the power effect off, so the next egg needs it back.
+        ParticlePower.gameObject.SetActive(true);
     }
     public void SelectedEgg()
     {
