@@ -218,13 +218,14 @@ public class Challenge9 : MonoBehaviour
             Image obj = SelectedPoductImage[i];
 
             int numberFruit = Random.Range(0, AllProduct.Length);
-            // Each entry is checked only once, so a redraw made for a later entry can match an
-            // earlier one and a sprite can still repeat.
+            // A redraw starts the check over from the first entry, so it cannot match an entry
+            // already passed over and no sprite repeats.
             for (int j = 0; j < usingNumberSprite.Count; j++)
             {
                 while (numberFruit == usingNumberSprite[j])
                 {
                     numberFruit = Random.Range(0, AllProduct.Length);
+                    j = 0;
                 }
             }
 
