@@ -121,7 +121,11 @@ public class Challenge4 : MonoBehaviour
 		HeadChar.sprite = SpriteHeadChar[0];
 		CandyFromBack[numberCandyLevel].gameObject.SetActive(value: true);
 		CandyFromBack[numberCandyLevel].sprite = SpriteCandyFromBank[number];
-		Blade.GetChild(1).gameObject.SetActive(value: false);
+		// A sweet taken while this drop waited stays shown in the full scoop.
+		if (!bladeIsFull)
+		{
+			Blade.GetChild(1).gameObject.SetActive(value: false);
+		}
 		numberCandyLevel++;
 		starParticle.Play();
 		starParticle.GetComponent<AudioSource>().Play();
