@@ -71,6 +71,9 @@ public class Admob_Runner : MonoBehaviour
 	private void InterstitialClosedHandle(object sender, EventArgs e)
 	{
 		isInterstitialClose = true;
+		// A shown interstitial has already been replaced by ShowInterstitial, so the closed one
+		// is released here.
+		((InterstitialAd)sender).Destroy();
 	}
 
 	private void LoadRewardedVideoAd()
@@ -106,8 +109,12 @@ public class Admob_Runner : MonoBehaviour
 		{
 			interstitial.Show();
 		}
+		else
+		{
+			interstitial.Destroy();
+		}
 		// A new interstitial is requested on every call, even when the current one was not loaded
-		// yet.
+		// yet; that one is destroyed above, and a shown one when it closes.
 		RequestInterstitial();
 	}
 
