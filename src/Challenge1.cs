@@ -233,9 +233,9 @@ public class Challenge1 : MonoBehaviour
 		}
 		else
 		{
-			// The int Random.Range excludes its maximum, so the last sprite in AllSpriteProduct is
-			// never picked as a quest.
-			questNumber = Random.Range(0, AllSpriteProduct.Length - 1);
+			// The int Random.Range excludes its maximum, so Length lets every sprite in
+			// AllSpriteProduct, the last one too, be picked as a quest.
+			questNumber = Random.Range(0, AllSpriteProduct.Length);
 			QuestObj.sprite = AllSpriteProduct[questNumber];
 		}
 	}
