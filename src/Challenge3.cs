@@ -182,6 +182,8 @@ public class Challenge3 : MonoBehaviour
 		gameObject2.AddComponent<Animator>().runtimeAnimatorController = AnimatorFruit;
 		waitNumber = num;
 		newFruit = gameObject2;
+		// As in CreateNewFruit, playOnAwake does not start a source added at runtime.
+		newFruit.GetComponent<AudioSource>().Play();
 	}
 
 	private void CreateNewFruit()
