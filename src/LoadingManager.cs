@@ -107,11 +107,14 @@ public class LoadingManager : MonoBehaviour
 
     IEnumerator CheckBegginsGame()
     {
-        WWW textBeggin = new WWW("http://game-status.example/game_ready.txt");
-        yield return textBeggin;
-        // int.Parse throws on text that is not a number, so isBegginGame then keeps its true
-        // value.
-        isBegginGame = int.Parse(textBeggin.text) == 1;
+        // using disposes the request once it is read, and also when int.Parse throws.
+        using (WWW textBeggin = new WWW("http://game-status.example/game_ready.txt"))
+        {
+            yield return textBeggin;
+            // int.Parse throws on text that is not a number, so isBegginGame then keeps its true
+            // value.
+            isBegginGame = int.Parse(textBeggin.text) == 1;
+        }
         print(isBegginGame);
     }
 }

@@ -130,7 +130,7 @@ namespace UnityEngine
     }
 
     /// <summary>An HTTP download that a coroutine can wait for; it goes through http_proxy when that is set.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly Task<string> download;
 
@@ -157,6 +157,9 @@ namespace UnityEngine
 
         public bool isDone => download.IsCompleted;
         public string text => isDone ? download.Result : "";
+
+        /// <summary>The download holds its client only while it runs, so there is nothing left to release.</summary>
+        public void Dispose() { }
     }
 
     public class Sprite : Object
