@@ -206,18 +206,17 @@ public class Challenge2 : MonoBehaviour
 
 	public void PressProduct(int number)
 	{
-		GameObject gameObject = new GameObject();
-		gameObject.name = "dragObj";
-		GameObject gameObject2 = gameObject;
-		gameObject2.transform.SetParent(base.gameObject.transform);
-		gameObject2.transform.localScale = new Vector2(0.5f, 0.5f);
-		gameObject2.transform.position = new Vector3(mainCam.ScreenToWorldPoint(Input.mousePosition).x, mainCam.ScreenToWorldPoint(Input.mousePosition).y, 0f);
-		Image image = gameObject2.AddComponent<Image>();
+		GameObject dragObj = new GameObject();
+		dragObj.name = "dragObj";
+		dragObj.transform.SetParent(gameObject.transform);
+		dragObj.transform.localScale = new Vector2(0.5f, 0.5f);
+		dragObj.transform.position = new Vector3(mainCam.ScreenToWorldPoint(Input.mousePosition).x, mainCam.ScreenToWorldPoint(Input.mousePosition).y, 0f);
+		Image image = dragObj.AddComponent<Image>();
 		image.sprite = AllSpriteProduct[number];
 		image.preserveAspect = true;
 		// The index is remembered so the shelf item can be hidden if the drop succeeds.
 		waitnumber = number;
-		DragObject = gameObject2;
+		DragObject = dragObj;
 	}
 
 	private void CheckQuest()
@@ -254,17 +253,16 @@ public class Challenge2 : MonoBehaviour
 		for (int i = 0; i < waitnumberAll.Length; i++)
 		{
 			productFromTrack[i].SetActive(value: false);
-			GameObject gameObject = new GameObject();
-			gameObject.name = "dragObj " + i;
-			GameObject gameObject2 = gameObject;
-			gameObject2.transform.SetParent(base.gameObject.transform);
-			gameObject2.transform.localScale = new Vector2(0.5f, 0.5f);
-			gameObject2.transform.position = productFromTrack[i].transform.position;
-			gameObject2.AddComponent<Animator>().runtimeAnimatorController = AnimatorBreakeObj;
-			Image image = gameObject2.AddComponent<Image>();
+			GameObject brokenProduct = new GameObject();
+			brokenProduct.name = "dragObj " + i;
+			brokenProduct.transform.SetParent(gameObject.transform);
+			brokenProduct.transform.localScale = new Vector2(0.5f, 0.5f);
+			brokenProduct.transform.position = productFromTrack[i].transform.position;
+			brokenProduct.AddComponent<Animator>().runtimeAnimatorController = AnimatorBreakeObj;
+			Image image = brokenProduct.AddComponent<Image>();
 			image.sprite = AllSpriteProduct[waitnumberAll[i]];
 			image.preserveAspect = true;
-			DropObjectAll[i] = gameObject2;
+			DropObjectAll[i] = brokenProduct;
 		}
 	}
 

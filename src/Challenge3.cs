@@ -165,23 +165,22 @@ public class Challenge3 : MonoBehaviour
 		int index = 0;
 		int num = allFruitNumber[index];
 		allFruitNumber.Remove(allFruitNumber[index]);
-		GameObject gameObject = new GameObject();
-		gameObject.name = "fruit";
-		GameObject gameObject2 = gameObject;
-		gameObject2.transform.SetParent(base.gameObject.transform);
-		gameObject2.transform.position = new Vector2(4.47f, -1.78f);
-		gameObject2.transform.localScale = new Vector2(0.4f, 0.4f);
-		Image image = gameObject2.AddComponent<Image>();
+		GameObject fruit = new GameObject();
+		fruit.name = "fruit";
+		fruit.transform.SetParent(gameObject.transform);
+		fruit.transform.position = new Vector2(4.47f, -1.78f);
+		fruit.transform.localScale = new Vector2(0.4f, 0.4f);
+		Image image = fruit.AddComponent<Image>();
 		image.sprite = AllSpriteFruit[num];
 		image.preserveAspect = true;
 		image.SetNativeSize();
-		AudioSource audioSource = gameObject2.AddComponent<AudioSource>();
+		AudioSource audioSource = fruit.AddComponent<AudioSource>();
 		audioSource.clip = FruitJump;
 		audioSource.playOnAwake = true;
 		audioSource.loop = false;
-		gameObject2.AddComponent<Animator>().runtimeAnimatorController = AnimatorFruit;
+		fruit.AddComponent<Animator>().runtimeAnimatorController = AnimatorFruit;
 		waitNumber = num;
-		newFruit = gameObject2;
+		newFruit = fruit;
 		// As in CreateNewFruit, playOnAwake does not start a source added at runtime.
 		newFruit.GetComponent<AudioSource>().Play();
 	}
@@ -197,23 +196,22 @@ public class Challenge3 : MonoBehaviour
 			int index = Random.Range(0, allFruitNumber.Count);
 			int num = allFruitNumber[index];
 			allFruitNumber.Remove(allFruitNumber[index]);
-			GameObject gameObject = new GameObject();
-			gameObject.name = "fruit";
-			GameObject gameObject2 = gameObject;
-			gameObject2.transform.SetParent(base.gameObject.transform);
-			gameObject2.transform.position = new Vector2(4.47f, -1.78f);
-			gameObject2.transform.localScale = new Vector2(0.4f, 0.4f);
-			Image image = gameObject2.AddComponent<Image>();
+			GameObject fruit = new GameObject();
+			fruit.name = "fruit";
+			fruit.transform.SetParent(gameObject.transform);
+			fruit.transform.position = new Vector2(4.47f, -1.78f);
+			fruit.transform.localScale = new Vector2(0.4f, 0.4f);
+			Image image = fruit.AddComponent<Image>();
 			image.sprite = AllSpriteFruit[num];
 			image.preserveAspect = true;
 			image.SetNativeSize();
-			AudioSource audioSource = gameObject2.AddComponent<AudioSource>();
+			AudioSource audioSource = fruit.AddComponent<AudioSource>();
 			audioSource.clip = FruitJump;
 			audioSource.playOnAwake = true;
 			audioSource.loop = false;
-			gameObject2.AddComponent<Animator>().runtimeAnimatorController = AnimatorFruit;
+			fruit.AddComponent<Animator>().runtimeAnimatorController = AnimatorFruit;
 			waitNumber = num;
-			newFruit = gameObject2;
+			newFruit = fruit;
 			// playOnAwake on a component added at runtime does not play on its own, so the jump
 			// sound is started here.
 			newFruit.GetComponent<AudioSource>().Play();
@@ -306,16 +304,15 @@ public class Challenge3 : MonoBehaviour
 		if (Stage == 0)
 		{
 			CashRegister.SetActive(value: false);
-			GameObject gameObject = new GameObject();
-			gameObject.name = "code";
-			GameObject gameObject2 = gameObject;
-			gameObject2.transform.SetParent(base.gameObject.transform);
-			gameObject2.transform.localScale = new Vector2(0.4f, 0.4f);
-			Image image = gameObject2.AddComponent<Image>();
+			GameObject barcode = new GameObject();
+			barcode.name = "code";
+			barcode.transform.SetParent(gameObject.transform);
+			barcode.transform.localScale = new Vector2(0.4f, 0.4f);
+			Image image = barcode.AddComponent<Image>();
 			image.sprite = BarcodeSprite;
 			image.preserveAspect = true;
 			image.SetNativeSize();
-			newBarcode = gameObject2;
+			newBarcode = barcode;
 		}
 	}
 }

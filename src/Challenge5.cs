@@ -144,15 +144,14 @@ public class Challenge5 : MonoBehaviour
 	public void DragTrash(int number)
 	{
 		AllTrashImage[number].gameObject.SetActive(value: false);
-		GameObject gameObject = new GameObject();
-		gameObject.name = "trash";
-		GameObject gameObject2 = gameObject;
-		gameObject2.transform.SetParent(base.transform);
-		gameObject2.transform.localScale = new Vector2(0.5f, 0.5f);
-		Image image = gameObject2.AddComponent<Image>();
+		GameObject trash = new GameObject();
+		trash.name = "trash";
+		trash.transform.SetParent(transform);
+		trash.transform.localScale = new Vector2(0.5f, 0.5f);
+		Image image = trash.AddComponent<Image>();
 		image.sprite = AllTrashImage[number].sprite;
 		image.SetNativeSize();
-		targetTrash = gameObject2;
+		targetTrash = trash;
 		numberSelected = number;
 		SelectedNumberTrash = numberSpriteTrash[number];
 		// Sprites 0-1 go to bin 0, 2-4 to bin 1, and everything else to bin 2.
