@@ -163,7 +163,7 @@ public class Challenge3 : MonoBehaviour
 		pressetButton = false;
 		Stage = -1;
 		int index = 0;
-		int num = allFruitNumber[index];
+		int numberFruit = allFruitNumber[index];
 		allFruitNumber.Remove(allFruitNumber[index]);
 		GameObject fruit = new GameObject();
 		fruit.name = "fruit";
@@ -171,7 +171,7 @@ public class Challenge3 : MonoBehaviour
 		fruit.transform.position = new Vector2(4.47f, -1.78f);
 		fruit.transform.localScale = new Vector2(0.4f, 0.4f);
 		Image image = fruit.AddComponent<Image>();
-		image.sprite = AllSpriteFruit[num];
+		image.sprite = AllSpriteFruit[numberFruit];
 		image.preserveAspect = true;
 		image.SetNativeSize();
 		AudioSource audioSource = fruit.AddComponent<AudioSource>();
@@ -179,7 +179,7 @@ public class Challenge3 : MonoBehaviour
 		audioSource.playOnAwake = true;
 		audioSource.loop = false;
 		fruit.AddComponent<Animator>().runtimeAnimatorController = AnimatorFruit;
-		waitNumber = num;
+		waitNumber = numberFruit;
 		newFruit = fruit;
 		// As in CreateNewFruit, playOnAwake does not start a source added at runtime.
 		newFruit.GetComponent<AudioSource>().Play();
@@ -194,7 +194,7 @@ public class Challenge3 : MonoBehaviour
 			pressetButton = false;
 			Stage = -1;
 			int index = Random.Range(0, allFruitNumber.Count);
-			int num = allFruitNumber[index];
+			int numberFruit = allFruitNumber[index];
 			allFruitNumber.Remove(allFruitNumber[index]);
 			GameObject fruit = new GameObject();
 			fruit.name = "fruit";
@@ -202,7 +202,7 @@ public class Challenge3 : MonoBehaviour
 			fruit.transform.position = new Vector2(4.47f, -1.78f);
 			fruit.transform.localScale = new Vector2(0.4f, 0.4f);
 			Image image = fruit.AddComponent<Image>();
-			image.sprite = AllSpriteFruit[num];
+			image.sprite = AllSpriteFruit[numberFruit];
 			image.preserveAspect = true;
 			image.SetNativeSize();
 			AudioSource audioSource = fruit.AddComponent<AudioSource>();
@@ -210,7 +210,7 @@ public class Challenge3 : MonoBehaviour
 			audioSource.playOnAwake = true;
 			audioSource.loop = false;
 			fruit.AddComponent<Animator>().runtimeAnimatorController = AnimatorFruit;
-			waitNumber = num;
+			waitNumber = numberFruit;
 			newFruit = fruit;
 			// playOnAwake on a component added at runtime does not play on its own, so the jump
 			// sound is started here.

@@ -102,9 +102,9 @@ public class Challenge4 : MonoBehaviour
 		Blade.GetComponent<Animator>().Play("take");
 		Sounds[1].Play();
 		yield return new WaitForSeconds(0.15f);
-		GameObject gameObject = Blade.GetChild(1).gameObject;
-		gameObject.SetActive(value: true);
-		gameObject.GetComponent<Image>().sprite = SpriteCandyFromBlade[number];
+		GameObject bladeCandy = Blade.GetChild(1).gameObject;
+		bladeCandy.SetActive(value: true);
+		bladeCandy.GetComponent<Image>().sprite = SpriteCandyFromBlade[number];
 		if (GlobalData.isTutorial == 1)
 		{
 			TutorialObj.GetComponent<Animator>().Play("Spawn 2");

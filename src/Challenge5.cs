@@ -43,7 +43,7 @@ public class Challenge5 : MonoBehaviour
 		cameraMain = Camera.main;
 		for (int i = 0; i < AllTrashImage.Length; i++)
 		{
-			int num = 0;
+			int numberSprite = 0;
 			if (GlobalData.isTutorial == 1)
 			{
 				TutorialObj.SetActive(value: true);
@@ -55,29 +55,29 @@ public class Challenge5 : MonoBehaviour
 					switch (i)
 					{
 					case 0:
-						num = 0;
+						numberSprite = 0;
 						break;
 					case 1:
-						num = 2;
+						numberSprite = 2;
 						break;
 					case 2:
-						num = 5;
+						numberSprite = 5;
 						break;
 					}
 				}
 				else
 				{
-					num = Random.Range(0, AllSpriteTrash.Length);
+					numberSprite = Random.Range(0, AllSpriteTrash.Length);
 				}
-				numberSpriteTrash[i] = num;
-				AllTrashImage[i].sprite = AllSpriteTrash[num];
+				numberSpriteTrash[i] = numberSprite;
+				AllTrashImage[i].sprite = AllSpriteTrash[numberSprite];
 				AllTrashImage[i].SetNativeSize();
 				continue;
 			}
 			TutorialObj.SetActive(value: false);
-			num = Random.Range(0, AllSpriteTrash.Length);
-			numberSpriteTrash[i] = num;
-			AllTrashImage[i].sprite = AllSpriteTrash[num];
+			numberSprite = Random.Range(0, AllSpriteTrash.Length);
+			numberSpriteTrash[i] = numberSprite;
+			AllTrashImage[i].sprite = AllSpriteTrash[numberSprite];
 			AllTrashImage[i].SetNativeSize();
 		}
 	}
