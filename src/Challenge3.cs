@@ -279,10 +279,9 @@ public class Challenge3 : MonoBehaviour
 
 	private IEnumerator ChangeFace(string _type)
 	{
-		string text = _type;
-		if (!(text == "smile"))
+		if (_type != "smile")
 		{
-			if (text == "angry")
+			if (_type == "angry")
 			{
 				// FacesChar holds the neutral face at 0, smile at 1, angry at 2; each reaction
 				// reverts after 0.5 s.

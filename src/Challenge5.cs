@@ -84,7 +84,7 @@ public class Challenge5 : MonoBehaviour
 
 	private void Update()
 	{
-		if (!(targetTrash != null))
+		if (targetTrash == null)
 		{
 			return;
 		}
