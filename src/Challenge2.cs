@@ -121,9 +121,9 @@ public class Challenge2 : MonoBehaviour
 					{
 						if (!productFromTrack[i].activeSelf)
 						{
-							AllProduct[waitnumber].gameObject.SetActive(value: false);
+							AllProduct[waitnumber].gameObject.SetActive(false);
 							productFromTrack[i].GetComponent<Image>().sprite = DragObject.GetComponent<Image>().sprite;
-							productFromTrack[i].SetActive(value: true);
+							productFromTrack[i].SetActive(true);
 							productFromTrack[i].transform.localScale = new Vector2(0.25f, 0.25f);
 							productFromTrack[i].GetComponent<Image>().SetNativeSize();
 							// The second filled slot triggers the check, so CheckQuest always sees
@@ -143,7 +143,7 @@ public class Challenge2 : MonoBehaviour
 							if (waitnumberAll[0] == questNumber[i])
 							{
 								QuestCompliteImage[i].sprite = AllSpriteProduct[waitnumberAll[0]];
-								QuestCompliteImage[i].transform.GetChild(0).gameObject.SetActive(value: true);
+								QuestCompliteImage[i].transform.GetChild(0).gameObject.SetActive(true);
 								TutorialAnim.Play("Anim 2");
 								// Index 9 of AllButtons is re-enabled here, after the tutorial had
 								// disabled every button in Start.
@@ -152,20 +152,20 @@ public class Challenge2 : MonoBehaviour
 							if (waitnumberAll[1] == questNumber[i])
 							{
 								QuestCompliteImage[i].sprite = AllSpriteProduct[waitnumberAll[1]];
-								QuestCompliteImage[i].transform.GetChild(0).gameObject.SetActive(value: true);
+								QuestCompliteImage[i].transform.GetChild(0).gameObject.SetActive(true);
 							}
-							Object.Destroy(DragObject.gameObject);
+							Destroy(DragObject.gameObject);
 							SoundTrack.Play();
 							return;
 						}
 					}
 					ErrorSound.Play();
-					Object.Destroy(DragObject.gameObject);
+					Destroy(DragObject.gameObject);
 				}
 				else
 				{
 					ErrorSound.Play();
-					Object.Destroy(DragObject.gameObject);
+					Destroy(DragObject.gameObject);
 				}
 			}
 		}
@@ -178,8 +178,8 @@ public class Challenge2 : MonoBehaviour
 				DropObjectAll[j].transform.position = Vector2.Lerp(DropObjectAll[j].transform.position, AllProduct[waitnumberAll[j]].transform.position, Time.deltaTime * 3f);
 				if (Vector2.Distance(DropObjectAll[j].transform.position, AllProduct[waitnumberAll[j]].transform.position) < 0.5f)
 				{
-					Object.Destroy(DropObjectAll[j].gameObject);
-					AllProduct[waitnumberAll[j]].gameObject.SetActive(value: true);
+					Destroy(DropObjectAll[j].gameObject);
+					AllProduct[waitnumberAll[j]].gameObject.SetActive(true);
 					waitnumberAll[j] = -1;
 				}
 			}
@@ -199,7 +199,7 @@ public class Challenge2 : MonoBehaviour
 		yield return new WaitForSeconds(0.5f);
 		if (GlobalData.isTutorial == 1)
 		{
-			TutorialAnim.gameObject.SetActive(value: true);
+			TutorialAnim.gameObject.SetActive(true);
 		}
 		AllButtons[2].enabled = true;
 	}
@@ -237,7 +237,7 @@ public class Challenge2 : MonoBehaviour
 		if (score == 2)
 		{
 			gameManager.StageComplite();
-			TutorialAnim.gameObject.SetActive(value: false);
+			TutorialAnim.gameObject.SetActive(false);
 			return;
 		}
 		CountError++;
@@ -252,7 +252,7 @@ public class Challenge2 : MonoBehaviour
 	{
 		for (int i = 0; i < waitnumberAll.Length; i++)
 		{
-			productFromTrack[i].SetActive(value: false);
+			productFromTrack[i].SetActive(false);
 			GameObject brokenProduct = new GameObject();
 			brokenProduct.name = "dragObj " + i;
 			brokenProduct.transform.SetParent(gameObject.transform);
@@ -274,7 +274,7 @@ public class Challenge2 : MonoBehaviour
 	{
 		if (CountError >= 2)
 		{
-			TipObj.SetActive(value: true);
+			TipObj.SetActive(true);
 			TipObj.transform.GetChild(0).GetComponent<Image>().sprite = ((!QuestCompliteImage[0].transform.GetChild(0).gameObject.activeSelf) ? AllSpriteProduct[questNumber[0]] : AllSpriteProduct[questNumber[1]]);
 		}
 	}

@@ -78,13 +78,13 @@ public class Challenge3 : MonoBehaviour
 		mainCam = Camera.main;
 		if (GlobalData.isTutorial == 1)
 		{
-			TutorialObj.SetActive(value: true);
+			TutorialObj.SetActive(true);
 			TutorialObj.GetComponent<Animator>().Play("Spawn 1");
 			GreateNewTutorialFruit();
 		}
 		else
 		{
-			TutorialObj.SetActive(value: false);
+			TutorialObj.SetActive(false);
 			CreateNewFruit();
 		}
 	}
@@ -128,8 +128,8 @@ public class Challenge3 : MonoBehaviour
 				}
 				else
 				{
-					CashRegister.SetActive(value: true);
-					Object.Destroy(newBarcode.gameObject);
+					CashRegister.SetActive(true);
+					Destroy(newBarcode.gameObject);
 				}
 			}
 			if (newFruit != null && Stage == 1)
@@ -138,12 +138,12 @@ public class Challenge3 : MonoBehaviour
 				// point (4.47, -1.78).
 				if (Vector2.Distance(newFruit.transform.position, Truck.position) < 2f)
 				{
-					Object.Destroy(newFruit.gameObject);
-					TruckFruit[waitNumber].SetActive(value: true);
+					Destroy(newFruit.gameObject);
+					TruckFruit[waitNumber].SetActive(true);
 					CreateNewFruit();
 					if (GlobalData.isTutorial == 1 && TutorialObj.activeSelf)
 					{
-						TutorialObj.SetActive(value: false);
+						TutorialObj.SetActive(false);
 					}
 					CodeBreakeSound.Play();
 				}
@@ -230,7 +230,7 @@ public class Challenge3 : MonoBehaviour
 			{
 				if (GlobalData.isTutorial == 1)
 				{
-					TutorialObj.SetActive(value: false);
+					TutorialObj.SetActive(false);
 					StartCoroutine(PlayAnim2());
 				}
 				StartCoroutine(CorontineSelectFruit());
@@ -249,10 +249,10 @@ public class Challenge3 : MonoBehaviour
 
 	private IEnumerator PlayAnim2()
 	{
-		WaitImage.SetActive(value: true);
+		WaitImage.SetActive(true);
 		yield return new WaitForSeconds(3.5f);
-		WaitImage.SetActive(value: false);
-		TutorialObj.SetActive(value: true);
+		WaitImage.SetActive(false);
+		TutorialObj.SetActive(true);
 		TutorialObj.transform.SetAsLastSibling();
 		if (GlobalData.isTutorial == 1)
 		{
@@ -270,7 +270,7 @@ public class Challenge3 : MonoBehaviour
 			yield return new WaitForSeconds(0.1f);
 		}
 		yield return new WaitForSeconds(0.5f);
-		CashRegister.SetActive(value: true);
+		CashRegister.SetActive(true);
 		CashRegister.GetComponent<Animator>().Play("Spawn");
 		yield return new WaitForSeconds(1.5f);
 		// Barcode dragging is allowed only after the register animation has had 1.5 s to finish.
@@ -302,7 +302,7 @@ public class Challenge3 : MonoBehaviour
 	{
 		if (Stage == 0)
 		{
-			CashRegister.SetActive(value: false);
+			CashRegister.SetActive(false);
 			GameObject barcode = new GameObject();
 			barcode.name = "code";
 			barcode.transform.SetParent(gameObject.transform);

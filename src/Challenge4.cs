@@ -46,15 +46,15 @@ public class Challenge4 : MonoBehaviour
 	private void Start()
 	{
 		mainCam = Camera.main;
-		gameManager = UnityEngine.Object.FindObjectOfType<GameManager>();
+		gameManager = FindObjectOfType<GameManager>();
 		if (GlobalData.isTutorial == 1)
 		{
-			TutorialObj.SetActive(value: true);
+			TutorialObj.SetActive(true);
 			TutorialObj.GetComponent<Animator>().Play("Spawn 1");
 		}
 		else
 		{
-			TutorialObj.SetActive(value: false);
+			TutorialObj.SetActive(false);
 		}
 	}
 
@@ -103,7 +103,7 @@ public class Challenge4 : MonoBehaviour
 		Sounds[1].Play();
 		yield return new WaitForSeconds(0.15f);
 		GameObject bladeCandy = Blade.GetChild(1).gameObject;
-		bladeCandy.SetActive(value: true);
+		bladeCandy.SetActive(true);
 		bladeCandy.GetComponent<Image>().sprite = SpriteCandyFromBlade[number];
 		if (GlobalData.isTutorial == 1)
 		{
@@ -119,12 +119,12 @@ public class Challenge4 : MonoBehaviour
 		HeadChar.sprite = SpriteHeadChar[1];
 		yield return new WaitForSeconds(0.85f);
 		HeadChar.sprite = SpriteHeadChar[0];
-		CandyFromBack[numberCandyLevel].gameObject.SetActive(value: true);
+		CandyFromBack[numberCandyLevel].gameObject.SetActive(true);
 		CandyFromBack[numberCandyLevel].sprite = SpriteCandyFromBank[number];
 		// A sweet taken while this drop waited stays shown in the full scoop.
 		if (!bladeIsFull)
 		{
-			Blade.GetChild(1).gameObject.SetActive(value: false);
+			Blade.GetChild(1).gameObject.SetActive(false);
 		}
 		numberCandyLevel++;
 		starParticle.Play();
@@ -138,7 +138,7 @@ public class Challenge4 : MonoBehaviour
 		}
 		if (GlobalData.isTutorial == 1)
 		{
-			TutorialObj.SetActive(value: false);
+			TutorialObj.SetActive(false);
 		}
 	}
 }

@@ -46,7 +46,7 @@ public class Challenge5 : MonoBehaviour
 			int numberSprite = 0;
 			if (GlobalData.isTutorial == 1)
 			{
-				TutorialObj.SetActive(value: true);
+				TutorialObj.SetActive(true);
 				TutorialObj.GetComponent<Animator>().Play("Spawn 1");
 				// In the tutorial the first three items are fixed to sprites 0, 2 and 5, one for
 				// each bin, and the rest are random.
@@ -74,7 +74,7 @@ public class Challenge5 : MonoBehaviour
 				AllTrashImage[i].SetNativeSize();
 				continue;
 			}
-			TutorialObj.SetActive(value: false);
+			TutorialObj.SetActive(false);
 			numberSprite = Random.Range(0, AllSpriteTrash.Length);
 			numberSpriteTrash[i] = numberSprite;
 			AllTrashImage[i].sprite = AllSpriteTrash[numberSprite];
@@ -102,7 +102,7 @@ public class Challenge5 : MonoBehaviour
 			// through the first three correct drops.
 			if (Vector2.Distance(targetTrash.transform.position, targetTrashBox.position) < 3f)
 			{
-				Object.Destroy(targetTrash.gameObject);
+				Destroy(targetTrash.gameObject);
 				score++;
 				targetTrashBox.GetComponent<Animator>().Play("Correct");
 				TrashSound.Play();
@@ -115,7 +115,7 @@ public class Challenge5 : MonoBehaviour
 					TutorialObj.GetComponent<Animator>().Play("Spawn 3");
 					break;
 				case 3:
-					TutorialObj.SetActive(value: false);
+					TutorialObj.SetActive(false);
 					break;
 				}
 				if (score == 6)
@@ -125,10 +125,10 @@ public class Challenge5 : MonoBehaviour
 			}
 			else
 			{
-				Object.Destroy(targetTrash.gameObject);
+				Destroy(targetTrash.gameObject);
 				// A wrong drop puts the item back in its place; every bin within 3 units of the
 				// release point plays "fail".
-				AllTrashImage[numberSelected].gameObject.SetActive(value: true);
+				AllTrashImage[numberSelected].gameObject.SetActive(true);
 				for (int i = 0; i < AllTrashBox.Length; i++)
 				{
 					if (Vector2.Distance(targetTrash.transform.position, AllTrashBox[i].position) < 3f)
@@ -143,7 +143,7 @@ public class Challenge5 : MonoBehaviour
 
 	public void DragTrash(int number)
 	{
-		AllTrashImage[number].gameObject.SetActive(value: false);
+		AllTrashImage[number].gameObject.SetActive(false);
 		GameObject trash = new GameObject();
 		trash.name = "trash";
 		trash.transform.SetParent(transform);
